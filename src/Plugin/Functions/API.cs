@@ -60,3 +60,41 @@ public class PieceTool
 
     public void Add(string tool) => Tools.Add(tool);
 }
+
+public enum CraftingTable
+{
+    [InternalName("piece_workbench")] Workbench,
+    Custom
+}
+
+public enum BuildPieceCategory
+{
+    Crafting = (int)Piece.PieceCategory.Crafting,
+    Custom = 99
+}
+
+public struct SpecialProperties
+{
+    [PublicAPI] public bool AdminOnly;
+    [PublicAPI] public bool NoConfig;
+}
+
+public struct Requirement
+{
+    public string itemName;
+    public int amount;
+    public bool recover;
+}
+
+public class CraftingStationConfig
+{
+    public CraftingTable Table;
+    public string custom;
+}
+
+public class ExtensionConfig
+{
+    public CraftingTable Table;
+    public string custom;
+    public int maxStationDistance;
+}
