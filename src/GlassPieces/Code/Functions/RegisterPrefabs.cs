@@ -21,8 +21,9 @@ namespace GlassPieces.Functions
 
     public static void ObjectDBRecipe()
     {
+      if (!Helper.ZNetSceneAwake()) return;
+
       PieceTable hammerTable = HammerTable;
-      if (!Helper.ZNetSceneAwake() || hammerTable == null) return;
 
       foreach (BuildPiece buildPiece in BuildPiece.registeredPieces)
       {
