@@ -57,6 +57,15 @@ public class CollectorTests
         Collector collector = PlaceAndRun(120f, 4000f);
         Assert.StartsWith("Silica Collector\nFull Silica Ore\n( 10 / 10 ) <color=orange></color>", collector.GetHoverText());
         Assert.False(collector.m_workingEffect.activeSelf);
+        try
+        {
+            GameFixture.Set(Plugin._maxProduct, 5);
+            Assert.Contains("( 10 / 5 ) <color=orange></color>", collector.GetHoverText());
+        }
+        finally
+        {
+            GameFixture.Set(Plugin._maxProduct, 10);
+        }
         Assert.True(collector.Interact(_player, false, false));
         Assert.Equal(10, Count("BGP_SilicaOre(Clone)", collector));
         World.Step(10f);

@@ -35,6 +35,10 @@ public class LoadTests
     public void Editing_the_config_file_reconfigures_placed_collectors_clamped_and_a_deleted_file_is_ignored()
     {
         Collector collector = GameFixture.Place("BGP_SilicaCollector", 50f).GetComponent<Collector>();
+        // The watcher must outlive a garbage collection during the session, once its pending events have run.
+        GameFixture.StepUntil(() => false, 500);
+        System.GC.Collect();
+        System.GC.WaitForPendingFinalizers();
         try
         {
             File.WriteAllText(GameFixture.Config.ConfigFilePath, Regex.Replace(ConfigText, "Collector Max Capacity = \\d+", "Collector Max Capacity = 3"));

@@ -64,6 +64,11 @@ public class PieceTests
         DropTable.DropData[] drops = ZNetScene.instance.GetPrefab("BGP_SilicaVein").GetComponent<MineRock>().m_dropItems.m_drops.ToArray();
         Assert.Equal(new[] { "BGP_SilicaOre", "Stone" }, drops.Select(d => d.m_item.name));
         Assert.Equal((0.4f, 1, 1), (drops[1].m_weight, drops[1].m_stackMin, drops[1].m_stackMax));
+
+        // A second world load in the same session wakes ZNetScene again, over the same prefabs.
+        Patches.ZNetScenePatch.Postfix(ZNetScene.instance);
+        Assert.Single(furnace.m_conversion, c => c.m_from.name == "BGP_SilicaOre");
+        Assert.Equal(2, ZNetScene.instance.GetPrefab("BGP_SilicaVein").GetComponent<MineRock>().m_dropItems.m_drops.Count);
     }
 
     [Fact]

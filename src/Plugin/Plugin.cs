@@ -74,9 +74,11 @@ public class Plugin : BaseUnityPlugin
         return configEntry;
     }
 
+    private FileSystemWatcher fileSystemWatcher = null!;
+
     private void ConfigWatcher()
     {
-        FileSystemWatcher fileSystemWatcher = new(Paths.ConfigPath, configFileName);
+        fileSystemWatcher = new(Paths.ConfigPath, configFileName);
         fileSystemWatcher.Changed += OnConfigChanged;
         fileSystemWatcher.Created += OnConfigChanged;
         fileSystemWatcher.Renamed += OnConfigChanged;
@@ -158,6 +160,7 @@ public class Plugin : BaseUnityPlugin
     public static void SetFurnace(ZNetScene zNetScene)
     {
         if (!Helper.ZNetSceneAwake()) return;
+        if (zNetScene.GetPrefab("blastfurnace").GetComponent<Smelter>().m_conversion.Exists(c => c.m_from.name == "BGP_SilicaOre")) return;
 
         zNetScene.GetPrefab("blastfurnace").GetComponent<Smelter>().m_conversion.Add(new Smelter.ItemConversion
         {
@@ -169,6 +172,7 @@ public class Plugin : BaseUnityPlugin
     public static void SetMineRock(ZNetScene zNetScene)
     {
         if (!Helper.ZNetSceneAwake()) return;
+        if (SetupPrefabs._silicaVein.GetComponent<MineRock>().m_dropItems.m_drops.Exists(d => d.m_item.name == "Stone")) return;
 
         SetupPrefabs._silicaVein.GetComponent<MineRock>().m_dropItems.m_drops.Add(new DropTable.DropData
         {

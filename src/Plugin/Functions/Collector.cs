@@ -194,7 +194,7 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
     private string TimeLeft()
     {
         string str = "";
-        if (GetLevel() == this.m_maxProduct)
+        if (GetLevel() >= this.m_maxProduct)
             return str;
 
         if (!m_nview.IsValid() || !m_nview.IsOwner())
