@@ -38,7 +38,6 @@ public struct Quaternion
 public static class Mathf
 {
     public static int Clamp(int value, int min, int max) => System.Math.Clamp(value, min, max);
-    public static int FloorToInt(float f) => (int)System.Math.Floor(f);
 }
 
 public static class Time

@@ -33,8 +33,8 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
         {
             m_nview.GetZDO().Set(ZDOVars.s_lastTime, ZNet.instance.GetTime().Ticks);
         }
-        m_nview.Register("RPC_Extract", new Action<long>(RPC_Extract));
-        m_nview.Register("RPC_UpdateEffects", new Action<long>(RPC_UpdateEffects));
+        m_nview.Register("RPC_Extract", RPC_Extract);
+        m_nview.Register("RPC_UpdateEffects", RPC_UpdateEffects);
         InvokeRepeating("UpdateTicks", 0f, 10f);
     }
 
@@ -99,7 +99,7 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
 
     public void Extract()
     {
-        m_nview.InvokeRPC("RPC_Extract", Array.Empty<object>());
+        m_nview.InvokeRPC("RPC_Extract");
     }
 
     public void RPC_Extract(long caller)
@@ -120,7 +120,7 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
         }
 
         ResetLevel();
-        m_nview.InvokeRPC(ZNetView.Everybody, "RPC_UpdateEffects", Array.Empty<object>());
+        m_nview.InvokeRPC(ZNetView.Everybody, "RPC_UpdateEffects");
     }
 
     private float GetTimeSinceLastUpdate()
@@ -142,12 +142,12 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
         m_nview.GetZDO().Set(ZDOVars.s_level, 0);
     }
 
-    public void IncreaseLevel(int i)
+    public void IncreaseLevel(int amount)
     {
-        int num = GetLevel();
-        num += i;
-        num = Mathf.Clamp(num, 0, m_maxProduct);
-        m_nview.GetZDO().Set(ZDOVars.s_level, num);
+        int level = GetLevel();
+        level += amount;
+        level = Mathf.Clamp(level, 0, m_maxProduct);
+        m_nview.GetZDO().Set(ZDOVars.s_level, level);
     }
 
     private int GetLevel()
@@ -166,15 +166,15 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
             float timeSinceLastUpdate = GetTimeSinceLastUpdate();
             if (GetLevel() < m_maxProduct)
             {
-                float @float = m_nview.GetZDO().GetFloat(ZDOVars.s_product);
-                @float += timeSinceLastUpdate;
-                if (@float > m_secPerUnit)
+                float currentTime = m_nview.GetZDO().GetFloat(ZDOVars.s_product);
+                currentTime += timeSinceLastUpdate;
+                if (currentTime > m_secPerUnit)
                 {
-                    int increase = (int)(@float / m_secPerUnit);
+                    int increase = (int)(currentTime / m_secPerUnit);
                     IncreaseLevel(increase);
-                    @float = 0f;
+                    currentTime = 0f;
                 }
-                m_nview.GetZDO().Set(ZDOVars.s_product, @float);
+                m_nview.GetZDO().Set(ZDOVars.s_product, currentTime);
             }
         }
         UpdateEffects();
@@ -193,22 +193,20 @@ public class Collector : MonoBehaviour, Hoverable, Interactable
 
     private string TimeLeft()
     {
-        string str = "";
         if (GetLevel() >= this.m_maxProduct)
-            return str;
+            return "";
 
         if (!m_nview.IsValid() || !m_nview.IsOwner())
         {
-            return str;
+            return "";
         }
 
         float currentTime = m_nview.GetZDO().GetFloat(ZDOVars.s_product);
         float left = m_secPerUnit - currentTime - Time.deltaTime;
 
-        int min = Mathf.FloorToInt((int)(left / 60));
-        int sec = Mathf.FloorToInt((int)(left % 60));
+        int min = (int)(left / 60);
+        int sec = (int)(left % 60);
 
-        str = $"[ {min:00}:{sec:00} ]";
-        return str;
+        return $"[ {min:00}:{sec:00} ]";
     }
 }
