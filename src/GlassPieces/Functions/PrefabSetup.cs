@@ -36,7 +36,7 @@ namespace GlassPieces.Functions
     public static GameObject _silicaOrePickable;
     public static GameObject _silicaOre;
     public static GameObject _silicaVein;
-    public static GameObject _verticalBeams;
+    public static GameObject _verticalBeam;
     public static GameObject _verticalBeamHalf;
     public static GameObject _repair;
     public static GameObject _slidingGlassWindow;
@@ -80,7 +80,7 @@ namespace GlassPieces.Functions
       _silicaOrePickable = _glassBundle.LoadAsset<GameObject>("BGP_Pickable_SilicaOre");
       _silicaOre = _glassBundle.LoadAsset<GameObject>("BGP_SilicaOre");
       _silicaVein = _glassBundle.LoadAsset<GameObject>("BGP_SilicaVein");
-      _verticalBeams = _glassBundle.LoadAsset<GameObject>("BGP_VerticalBeam");
+      _verticalBeam = _glassBundle.LoadAsset<GameObject>("BGP_VerticalBeam");
       _verticalBeamHalf = _glassBundle.LoadAsset<GameObject>("BGP_VerticalBeam_Half");
       _repair = _glassBundle.LoadAsset<GameObject>("BGP_IronHammerRepair");
       _slidingGlassWindow = _glassBundle.LoadAsset<GameObject>("BGP_SlidingGlassWindow");

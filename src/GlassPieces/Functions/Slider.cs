@@ -10,14 +10,14 @@ public class Slider : MonoBehaviour
     public Transform[] m_points;
     public EffectList m_slideEffect;
 
-    private int i;
+    private int m_targetPoint;
     private bool m_reverse;
 
 
     private void Start()
     {
         transform.position = m_points[m_startPoint].position;
-        i = m_startPoint;
+        m_targetPoint = m_startPoint;
         m_slideEffect.m_effectPrefabs = new EffectList.EffectData[]
         {
             new EffectList.EffectData()
@@ -31,25 +31,25 @@ public class Slider : MonoBehaviour
     
     private void Update()
     {
-        if (Vector3.Distance(transform.position, m_points[i].position) < 0.01f)
+        if (Vector3.Distance(transform.position, m_points[m_targetPoint].position) < 0.01f)
         {
             m_canMove = false;
-            if (i == m_points.Length - 1)
+            if (m_targetPoint == m_points.Length - 1)
             {
                 m_reverse = true;
-                i--;
-            } else if (i == 0)
+                m_targetPoint--;
+            } else if (m_targetPoint == 0)
             {
                 m_reverse = false;
-                i++;
+                m_targetPoint++;
             }
             else if (m_reverse)
-                i--;
+                m_targetPoint--;
             else
-                i++;
+                m_targetPoint++;
         }
         if (m_canMove)
-            transform.position = Vector3.MoveTowards(transform.position, m_points[i].position, m_speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, m_points[m_targetPoint].position, m_speed * Time.deltaTime);
     }
 }
 
